@@ -37,6 +37,7 @@ public static class Level
         health.debrisPrefab = Host.Prefab(new GameObject("Debris"));
         health.hurtSounds = Sounds("hurt");
         health.deathSounds = Sounds("death");
+        health.deathSounds.highPriority = true;
         player.AddComponent<FallDamage>();
 
         var cam = Obj("Camera", new Vector3(0, 0.8f, 0), player.transform);
@@ -118,10 +119,15 @@ public static class Level
         return mover;
     }
 
+    public static void Floor()
+    {
+        Obj("Floor", new Vector3(0, -0.5f, 0)).AddComponent<BoxCollider>().size = new Vector3(40, 1, 40);
+    }
+
     /// <summary>Level 0: the player's spawn, the inventory, the effects, the options, three keys, the lock and the door.</summary>
     public static void Build()
     {
-        Obj("Floor", new Vector3(0, -0.5f, 0)).AddComponent<BoxCollider>().size = new Vector3(40, 1, 40);
+        Floor();
         Obj("Spawn", new Vector3(0, 1, 0)).AddComponent<SpawnPlayer>().playerPrefab = Player();
         Obj("Inventory", new Vector3()).AddComponent<Inventory>();
         Effects();
