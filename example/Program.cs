@@ -42,8 +42,7 @@ public static class Program
         var lockAt = UnityEngine.Object.FindObjectOfType<LockConsumeKeys>().transform.position;
         while (Vector3.Distance(player.position, lockAt) > 0.5f)
         {
-            Vector3 way = lockAt - player.position;
-            player.position += way.magnitude < 0.1f ? way : way.normalized * 0.1f;
+            player.position += (lockAt - player.position).normalized * 0.1f;
             Host.Frame();
         }
         Say("wait for the door");

@@ -230,9 +230,13 @@ namespace UnityEngine
             Object mapped;
             if (v is Object) return map.TryGetValue((Object)v, out mapped) ? mapped : v;
             if (v is Array) return ((Array)v).Clone();
-            if (v != null && v.GetType().IsClass && !(v is string) && (v.GetType().Attributes & TypeAttributes.Serializable) != 0)
-                return memberwiseClone.Invoke(v, null);
-            return v;
+            return v != null && Serialized(v.GetType()) ? memberwiseClone.Invoke(v, null) : v;
+        }
+
+        // A [Serializable] class other than string: the serializer keeps it inside its component.
+        internal static bool Serialized(Type t)
+        {
+            return t.IsClass && t != typeof(string) && (t.Attributes & TypeAttributes.Serializable) != 0;
         }
     }
 }

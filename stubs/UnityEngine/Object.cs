@@ -69,8 +69,7 @@ namespace UnityEngine
                 Type t = f.FieldType;
                 if (f.GetValue(c) != null) continue;
                 if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
-                else if (t.IsClass && t != typeof(string) && (t.Attributes & System.Reflection.TypeAttributes.Serializable) != 0)
-                    f.SetValue(c, Activator.CreateInstance(t));
+                else if (Host.Serialized(t)) f.SetValue(c, Activator.CreateInstance(t));
             }
             return c;
         }
