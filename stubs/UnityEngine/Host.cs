@@ -95,7 +95,7 @@ namespace UnityEngine
 
         static IEnumerable<MonoBehaviour> Scripts()
         {
-            return scene.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.comps.OfType<MonoBehaviour>().ToArray()).Where(m => m.enabled);
+            return All<MonoBehaviour>().Where(m => m.enabled && m.gameObject.activeInHierarchy);
         }
 
         static void Each(string message) { foreach (var m in Scripts().Where(m => m.started)) Call(m, message); }
