@@ -43,6 +43,7 @@ public class SpiderController : MonoBehaviour {
 
 		// A spider with no zone set chases the player anywhere.
 		if(playerZone != null && !playerZone.playerIsPresent) {
+			agent.enabled = true;
 			agent.SetDestination(startingPos);
 			return;
 		}

@@ -26,7 +26,7 @@ public class Teleporter : MonoBehaviour {
 
 			// Only the yaw is kept, so the player stays upright and looks away from their entry
 			// point.
-			Vector3 dirFromOutput = pos - target.position;
+			Vector3 dirFromOutput = target.position - pos;
 			Vector3 euler = Quaternion.LookRotation(dirFromOutput, Vector3.up).eulerAngles;
 			euler.x = 0;
 			euler.z = 0;

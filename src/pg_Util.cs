@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Linq;
+using System.Globalization;
 
 /**
  *	\brief Contains various utility methods.
@@ -24,10 +25,10 @@ public class pg_Util
 		return new Color(1f, 0f, 1f, 1f);
 
 		return new Color(
-			float.Parse(values[0]),
-			float.Parse(values[1]),
-			float.Parse(values[2]),
-			float.Parse(values[3])
+			float.Parse(values[0], CultureInfo.InvariantCulture),
+			float.Parse(values[1], CultureInfo.InvariantCulture),
+			float.Parse(values[2], CultureInfo.InvariantCulture),
+			float.Parse(values[3], CultureInfo.InvariantCulture)
 		);
 	}
 }

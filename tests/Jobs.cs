@@ -571,7 +571,7 @@ public class Jobs
         Host.Frame();
         WalkIn(O);
         Near(V(10, 0, 0), player.position);
-        Assert.Equal(270, player.rotation.eulerAngles.y, 1);
+        Assert.Equal(90, player.rotation.eulerAngles.y, 1);
         Assert.Equal(2, Count("TeleportFX (Clone)"));
     }
 
@@ -658,11 +658,18 @@ public class Jobs
         var health = Player(V(2, 0, 0)).GetComponent<Health>();
         var spider = Spider(O);
         spider.playerZone = zone;
+        spider.lifespan = 0;
         Host.Frame();
         spider.transform.position = V(-3, 0, 0);
         Host.Run(3);
         Near(O, spider.transform.position);
         Assert.Equal(1, health.getHealthPerc());
+        // The player steps out of the zone, still in reach, while the agent is off mid-leap: it goes home.
+        WalkIn(V(20, 0, 0));
+        while (spider.GetComponent<NavMeshAgent>().enabled) Host.Frame();
+        WalkIn(V(17, 0, 0));
+        Host.Run(6);
+        Near(O, spider.transform.position);
     }
 
     [Fact]
