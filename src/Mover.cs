@@ -71,9 +71,7 @@ public class Mover : MonoBehaviour {
 		}
 		lastOffset = currentOffset;
 
-		Vector3 pos = transform.position;
-		pos = realPos + targetOffset.normalized * currentOffset;
-		transform.position = pos;
+		transform.position = realPos + targetOffset.normalized * currentOffset;
 	}
 
 	public void Reset() {
