@@ -55,12 +55,12 @@ public class GUIManager : MonoBehaviour
         GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height), alphaBG);
         GUI.color = Color.white;
 
-        int width = 600;
-        int height = 300;
+        int height = 600;
+        int width = 300;
 
         // The area is 300 wide and 600 tall, centred: on a 1280 by 720 screen its top-left is
         // (490, 60).
-        Rect r = new Rect(Screen.width/2-height/2, Screen.height/2-width/2, height,width);
+        Rect r = new Rect(Screen.width/2-width/2, Screen.height/2-height/2, width,height);
 
         GUILayout.BeginArea(r);
         GUILayout.BeginVertical();
