@@ -26,8 +26,8 @@ public class Teleporter : MonoBehaviour {
 
 			// Only the yaw is kept, so the player stays upright and looks away from their entry
 			// point.
-			Vector3 dirFromOutput = target.position - pos;
-			Vector3 euler = Quaternion.LookRotation(dirFromOutput, Vector3.up).eulerAngles;
+			Vector3 dirFromEntry = target.position - pos;
+			Vector3 euler = Quaternion.LookRotation(dirFromEntry, Vector3.up).eulerAngles;
 			euler.x = 0;
 			euler.z = 0;
 			col.transform.rotation = Quaternion.Euler(euler);
