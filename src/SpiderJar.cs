@@ -6,11 +6,11 @@ using UnityEngine;
 public class SpiderJar : MonoBehaviour {
 	private Transform player;
 	private float shakeCooldown;
-	private float shakeMaxRange = 1;
+	private float fullShakeRange = 1;
 	/// <summary>
-	/// Despite the names, shaking begins within 5 units and reaches full strength at 1 unit.
+	/// Shaking begins within shakeStartRange and reaches full strength at fullShakeRange.
 	/// </summary>
-	private float shakeMinRange = 5; 
+	private float shakeStartRange = 5; 
 	private float shakeRate = 0.25f;
 	private float upShake = 1.5f;
 	private float sideShake = 1;
@@ -29,10 +29,10 @@ public class SpiderJar : MonoBehaviour {
 
 		if(shakeCooldown < 0) {
 			float distToPlayer = Vector3.Distance(transform.position, player.position);
-			if(distToPlayer < shakeMinRange) {
+			if(distToPlayer < shakeStartRange) {
 				// Scale runs from 0.25 at 5 units to 1 at 1 unit; e.g. at 3 units it is 0.625, and
-				// below 1 unit it grows past 1.
-				float scale = Mathf.Lerp(.25f, 1, 1 - ((distToPlayer - shakeMaxRange) / (shakeMinRange - shakeMaxRange)) );
+				// below 1 unit it stays at 1.
+				float scale = Mathf.Lerp(.25f, 1, 1 - ((distToPlayer - fullShakeRange) / (shakeStartRange - fullShakeRange)) );
 				// The upward push is always at least half of upShake, so the jar hops instead of
 				// sliding.
 				Vector3 addForce = new Vector3(Random.Range(-sideShake,sideShake), Random.Range(upShake/2,upShake), Random.Range(-sideShake, sideShake)) * scale;
