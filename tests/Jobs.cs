@@ -46,7 +46,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J01_AudioCollectionPlaysInTurn()
+    public void AudioCollectionPlaysInTurn()
     {
         var src = Obj("Source").AddComponent<AudioSource>();
         var set = Level.Sounds("a", "b");
@@ -98,7 +98,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J02_SoundOnTriggerPlaysOnItsOwnSourceElseThePlayers()
+    public void SoundOnTriggerPlaysOnItsOwnSourceElseThePlayers()
     {
         var player = Player(O);
         var own = Level.Box<SoundOnTrigger>(Obj("Own"), V(4, 4, 4), true);
@@ -111,7 +111,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J03_PlaySoundOnVelocity()
+    public void PlaySoundOnVelocityWhileTheBodyMoves()
     {
         var body = Obj("Ball").AddComponent<Rigidbody>();
         var src = body.gameObject.AddComponent<AudioSource>();
@@ -128,7 +128,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J04_IdleBanterEveryThirtySeconds()
+    public void IdleBanterEveryThirtySeconds()
     {
         var src = Obj("Guide").AddComponent<AudioSource>();
         src.gameObject.AddComponent<IdleBanter>().sounds = Level.Sounds("one", "two");
@@ -141,7 +141,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J05_FlashFlipsTheLidStrikesAndLightsTwoTimesInThree()
+    public void FlashFlipsTheLidStrikesAndLightsTwoTimesInThree()
     {
         var flash = Player(O).transform.GetComponentsInChildren<Flash>()[0];
         var triggers = Host.Triggers(flash.transform.parent.GetComponent<Animator>());
@@ -200,7 +200,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J06_HealthHurtsThenDiesLeavingDebrisAndItsSound()
+    public void HealthHurtsThenDiesLeavingDebrisAndItsSound()
     {
         var crate = Obj("Crate", V(0, 2, 0));
         var src = crate.AddComponent<AudioSource>();
@@ -240,7 +240,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J07_FallDamageIsImpactSpeedTimesPointThree()
+    public void FallDamageIsImpactSpeedTimesPointThree()
     {
         Level.Floor();
         var player = Player(V(0, 1.5f, 0));
@@ -252,7 +252,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J08_PainAreaHurtsAParentsHealthOnContactAndEveryHalfSecond()
+    public void PainAreaHurtsAParentsHealthOnContactAndEveryHalfSecond()
     {
         var crate = Obj("Crate");
         var health = crate.AddComponent<Health>();
@@ -268,7 +268,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J09_SpawnPlayerOnStartAndThreeSecondsAfterRespawn()
+    public void SpawnPlayerOnStartAndThreeSecondsAfterRespawn()
     {
         var spawn = Obj("Spawn", V(1, 2, 3)).AddComponent<SpawnPlayer>();
         spawn.playerPrefab = Level.Player();
@@ -282,7 +282,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J10_MonitorPlayerHealthShowsTheHealthLeftForFiveSeconds()
+    public void MonitorPlayerHealthShowsTheHealthLeftForFiveSeconds()
     {
         var health = Player(O).GetComponent<Health>();
         health.hitPoints = 4;
@@ -307,7 +307,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J11_GuiManagerPausesAndSetsTheOptions()
+    public void GuiManagerPausesAndSetsTheOptions()
     {
         PlayerPrefs.SetInt("soundEnabled", 1);
         var look = OptionsScene();
@@ -369,7 +369,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J12_ClickImpulsePushesABodyWithinThreeUnits()
+    public void ClickImpulsePushesABodyWithinThreeUnits()
     {
         Eye(O);
         var near = Level.Box<Rigidbody>(Obj("Near", V(0, 0, 2)), V(1, 1, 1));
@@ -383,7 +383,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J13_InventoryStartsEveryLevelWithNoKeys()
+    public void InventoryStartsEveryLevelWithNoKeys()
     {
         Host.Level("keys", () => Obj("Inventory").AddComponent<Inventory>());
         Application.LoadLevel(0);
@@ -395,7 +395,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J14_KeyPickupTakesTheKeyWithinThreeUnits()
+    public void KeyPickupTakesTheKeyWithinThreeUnits()
     {
         Eye(O);
         Level.Effects();
@@ -415,7 +415,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J15_DisplayWhenPickupShowsTheKeysHeldForFiveSeconds()
+    public void DisplayWhenPickupShowsTheKeysHeldForFiveSeconds()
     {
         Obj("Inventory").AddComponent<Inventory>();
         var display = Obj("Display").transform;
@@ -453,7 +453,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J16_LockConsumeKeysPlacesThreeKeysAndOpensTheDoor()
+    public void LockConsumeKeysPlacesThreeKeysAndOpensTheDoor()
     {
         var consume = LockScene("Key1", "Key2", "Key3");
         WalkIn(V(0, 1, 8));
@@ -485,7 +485,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J17_FxSpawnsEachEffectAtAPosition()
+    public void FxSpawnsEachEffectAtAPosition()
     {
         Level.Effects();
         Host.Frame();
@@ -498,7 +498,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J18_MoverSlidesAlongItsOffsetAndBack()
+    public void MoverSlidesAlongItsOffsetAndBack()
     {
         var mover = Obj("Lift").AddComponent<Mover>();
         Host.Frame();
@@ -545,7 +545,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J19_MoverTriggerStartsTheMoverAndSendsItBackOnLeaving()
+    public void MoverTriggerStartsTheMoverAndSendsItBackOnLeaving()
     {
         var player = Player(V(0, 1, -10));
         var lift = Obj("Lift", V(0, 0, 10)).AddComponent<Mover>();
@@ -563,7 +563,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J20_TeleporterMovesThePlayerFacingAwayWithEffects()
+    public void TeleporterMovesThePlayerFacingAwayWithEffects()
     {
         Level.Effects();
         var player = Player(V(0, 0, -10)).transform;
@@ -576,7 +576,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J21_DisableChessboardDarkensTheBoardWhenDestroyed()
+    public void DisableChessboardDarkensTheBoardWhenDestroyed()
     {
         var board = Obj("Board").AddComponent<MeshRenderer>();
         var spot = Obj("Spot").AddComponent<Light>();
@@ -593,7 +593,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J22_WinTriggerLoadsTheWinScene()
+    public void WinTriggerLoadsTheWinScene()
     {
         Player(O);
         Level.Box<WinTrigger>(Obj("Exit"), V(2, 2, 2), true);
@@ -602,7 +602,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J23_FallAwayBridgeFallsWithinEightUnitsAndGoes()
+    public void FallAwayBridgeFallsWithinEightUnitsAndGoes()
     {
         var player = Player(V(0, 0, -10));
         var bridge = Obj("Bridge").AddComponent<FallAwayBridge>();
@@ -618,7 +618,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J24_ThwompDropsSixUnitsAndRisesEveryTwoSeconds()
+    public void ThwompDropsSixUnitsAndRisesEveryTwoSeconds()
     {
         var block = Obj("Block", V(0, 10, 0));
         var src = block.AddComponent<AudioSource>();
@@ -634,7 +634,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J25_SpiderChasesLeapsBitesAndDiesOfAge()
+    public void SpiderChasesLeapsBitesAndDiesOfAge()
     {
         var health = Player(V(10, 0, 0)).GetComponent<Health>();
         health.hitPoints = 100;
@@ -673,7 +673,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J26_PlayerZoneTriggerTellsWhetherThePlayerIsInside()
+    public void PlayerZoneTriggerTellsWhetherThePlayerIsInside()
     {
         var zone = Level.Box<PlayerZoneTrigger>(Obj("Zone"), V(4, 4, 4), true);
         Player(V(10, 0, 0));
@@ -687,7 +687,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J27_SpiderJarHopsHarderTheCloserThePlayerIs()
+    public void SpiderJarHopsHarderTheCloserThePlayerIs()
     {
         Player(V(0, 0, 6));
         var jar = Obj("Jar").AddComponent<Rigidbody>();
@@ -703,7 +703,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J28_JailTriggerTellsWhetherTheSpiderIsInside()
+    public void JailTriggerTellsWhetherTheSpiderIsInside()
     {
         var jail = Level.Box<JailTrigger>(Obj("Jail"), V(4, 4, 4), true);
         var spider = Level.Box<Rigidbody>(Obj("Spider", V(10, 0, 0)), V(1, 1, 1)).transform;
@@ -719,7 +719,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J29_LocksJailShutsTheDoorsOnASpiderInside()
+    public void LocksJailShutsTheDoorsOnASpiderInside()
     {
         var player = Player(V(0, 0, -10)).transform;
         var spider = Spider(V(20, 0, 0));
@@ -741,7 +741,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J30_LooksAtTargetFacesThePlayerAgainAfterRespawn()
+    public void LooksAtTargetFacesThePlayerAgainAfterRespawn()
     {
         var spawn = Obj("Spawn", V(0, 0, 10)).AddComponent<SpawnPlayer>();
         spawn.playerPrefab = Level.Player();
@@ -756,7 +756,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J31_OrbitParentCirclesItsParentFacingIt()
+    public void OrbitParentCirclesItsParentFacingIt()
     {
         var moon = Level.Obj("Moon", V(2, 0, 0), Obj("Hub").transform).AddComponent<OrbitParent>();
         Host.Run(3);
@@ -765,7 +765,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J32_SpinsAroundTheWorldAxes()
+    public void SpinsAroundTheWorldAxes()
     {
         var top = Obj("Top");
         top.transform.rotation = Quaternion.Euler(V(30, 0, 0));
@@ -775,7 +775,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J33_UnparentLeavesItsParentWithRotationReset()
+    public void UnparentLeavesItsParentWithRotationReset()
     {
         var parent = Obj("Parent", V(1, 0, 0));
         parent.transform.rotation = Quaternion.Euler(V(0, 90, 0));
@@ -788,7 +788,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J34_RandomImpulseGivesOnePush()
+    public void RandomImpulseGivesOnePush()
     {
         var body = Obj("Pebble").AddComponent<Rigidbody>();
         body.gameObject.AddComponent<RandomImpulse>();
@@ -797,7 +797,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J35_SelfDestructAfterARandomTimeInItsBounds()
+    public void SelfDestructAfterARandomTimeInItsBounds()
     {
         var spark = Obj("Spark").AddComponent<SelfDestruct>();
         Host.Run(0.98f);
@@ -807,7 +807,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J36_ColorWithString()
+    public void ColorWithStringParsesFourParts()
     {
         var c = pg_Util.ColorWithString("1, 0.5, 0, 1");
         Assert.Equal(new[] { 1f, 0.5f, 0f, 1f }, new[] { c.r, c.g, c.b, c.a });
@@ -816,7 +816,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J37_TransformArrayContains()
+    public void TransformArrayContains()
     {
         Transform a = Obj("A").transform, b = Obj("B").transform;
         Assert.True(PGExtensions.Contains(new[] { a }, a));
@@ -824,7 +824,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J38_VersionBridge()
+    public void VersionBridgeAnswersAndSetsActive()
     {
         var go = Obj("Thing");
         pbVersionBridge.SetActive(go, false);
