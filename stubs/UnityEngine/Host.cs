@@ -172,7 +172,7 @@ namespace UnityEngine
             {
                 foreach (var t in g.transform.children.ToArray()) Kill(t.gameObject);
                 Send(g, "OnDestroy", null);
-                if ((object)g.transform.p != null) g.transform.p.children.Remove(g.transform);
+                if ((object)g.transform.parentTransform != null) g.transform.parentTransform.children.Remove(g.transform);
                 scene.Remove(g);
                 foreach (var c in g.comps) c.dead = true;
             }
@@ -184,7 +184,7 @@ namespace UnityEngine
         {
             object p = pendingLevel;
             pendingLevel = null;
-            foreach (var g in scene.Where(g => (object)g.transform.p == null).ToArray()) Kill(g);
+            foreach (var g in scene.Where(g => (object)g.transform.parentTransform == null).ToArray()) Kill(g);
             destroys.Clear(); routines.Clear(); contacts.Clear();
             int i = p is int ? (int)p : levels.FindIndex(l => l.name == (string)p);
             Application.loadedLevel = i;
@@ -210,8 +210,8 @@ namespace UnityEngine
         static GameObject Copy(GameObject o, Dictionary<Object, Object> map)
         {
             var g = new GameObject(o.name) { tag = o.tag, active = o.active };
-            g.transform.lp = o.transform.lp;
-            g.transform.lr = o.transform.lr;
+            g.transform.localPosition = o.transform.localPosition;
+            g.transform.localRotation = o.transform.localRotation;
             g.transform.localScale = o.transform.localScale;
             map[o] = g;
             map[o.transform] = g.transform;
@@ -219,7 +219,7 @@ namespace UnityEngine
             foreach (var t in o.transform.children)
             {
                 var k = Copy(t.gameObject, map).transform;
-                k.p = g.transform;
+                k.parentTransform = g.transform;
                 g.transform.children.Add(k);
             }
             return g;

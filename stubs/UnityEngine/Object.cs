@@ -53,7 +53,7 @@ namespace UnityEngine
         }
 
         public bool activeSelf { get { return active; } }
-        public bool activeInHierarchy { get { return active && (transform.p == null || transform.p.gameObject.activeInHierarchy); } }
+        public bool activeInHierarchy { get { return active && (transform.parentTransform == null || transform.parentTransform.gameObject.activeInHierarchy); } }
         public void SetActive(bool value) { active = value; }
 
         public T AddComponent<T>() where T : Component, new() { return (T)Add(new T()); }
@@ -118,31 +118,31 @@ namespace UnityEngine
 
     public class Transform : Component
     {
-        internal Transform p;
+        internal Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
-        internal Vector3 lp;
-        internal Quaternion lr = Quaternion.identity;
+        internal Vector3 localPosition;
+        internal Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = new Vector3(1, 1, 1);
 
         public Vector3 position
         {
-            get { return p == null ? lp : p.position + p.rotation * lp; }
-            set { lp = p == null ? value : Quaternion.Inverse(p.rotation) * (value - p.position); }
+            get { return parentTransform == null ? localPosition : parentTransform.position + parentTransform.rotation * localPosition; }
+            set { localPosition = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * (value - parentTransform.position); }
         }
         public Quaternion rotation
         {
-            get { return p == null ? lr : p.rotation * lr; }
-            set { lr = p == null ? value : Quaternion.Inverse(p.rotation) * value; }
+            get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
+            set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
         // Setting the parent keeps the world pose.
         public Transform parent
         {
-            get { return p; }
+            get { return parentTransform; }
             set
             {
                 Vector3 pos = position; Quaternion rot = rotation;
-                if (p != null) p.children.Remove(this);
-                p = value;
+                if (parentTransform != null) parentTransform.children.Remove(this);
+                parentTransform = value;
                 if (value != null) value.children.Add(this);
                 position = pos; rotation = rot;
             }
